@@ -703,5 +703,78 @@ namespace TorviZa
 		
 		
 	}
+	
+	class DecNumTextBox : TextBox
+	{
+		ulong _min_value = 0;
+		public ulong MinValue
+		{
+			get { return _min_value; }
+			set { _min_value = value; }
+		}
+		
+		ulong _max_value = 0xFFFFFFFFFFFFFFFF;
+		public ulong MaxValue
+		{
+			get { return _max_value; }
+			set
+			{
+				this.MaxLength = value.ToString().Length;
+				_max_value = value;
+			}
+		}
+		
+		ulong _ulongValue;
+		public ulong ulongValue
+		{
+			get { return _ulongValue; }
+			set
+			{
+				_ulongValue = value;
+				this.Text = value.ToString().PadLeft(this.MaxLength, '0');
+				this.SelectionLength = 0;
+				this.SelectionStart = 0;
+			}
+		}
+		
+		public DecNumTextBox()
+		{
+			this.ContextMenu = new ContextMenu();
+			this.ImeMode = ImeMode.Disable;
+			this.AcceptsTab = false;
+			this.Text="";
+		}
+		
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			int selstart = this.SelectionStart;
+			if(e.KeyChar >= '0' && e.KeyChar <= '9' && selstart < this.Text.Length)
+			{
+				char[] chars = this.Text.ToCharArray();
+				chars[selstart] = e.KeyChar;
+				ulong value;
+				if(ulong.TryParse(new string(chars), out value) && value >= _min_value && value <= _max_value)
+				{
+					this.ulongValue = value;
+					selstart++;
+				}
+				this.SelectionStart = selstart;
+			}
+			e.Handled = true;
+			base.OnKeyPress(e);
+		}
+		
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			// 桁数は固定なので、削除キーはカーソルを戻すだけ
+			if(e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back)
+			{
+				if(this.SelectionStart > 0)
+					this.SelectionStart--;
+				e.Handled = true;
+			}
+			base.OnKeyDown(e);
+		}
+	}
 
 }
