@@ -3338,8 +3338,8 @@ namespace TorviZa
             this.tableLayoutPanel8.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
             this.tableLayoutPanel8.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
             this.tableLayoutPanel8.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
-            this.tableLayoutPanel8.Controls.Add(this.groupBox5, 0, 0);
-            this.tableLayoutPanel8.Controls.Add(this.groupBox4, 0, 0);
+            this.tableLayoutPanel8.Controls.Add(this.groupBox5, 2, 0);
+            this.tableLayoutPanel8.Controls.Add(this.groupBox4, 1, 0);
             this.tableLayoutPanel8.Controls.Add(this.groupBox3, 0, 0);
             this.tableLayoutPanel8.Dock = DockStyle.Fill;
             this.tableLayoutPanel8.Location = new Point(0, 4);
