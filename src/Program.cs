@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO.Ports;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
@@ -48,6 +49,7 @@ namespace TorviZa
         private static List<PlcSettingInfo> plcSettings = new List<PlcSettingInfo>();
         private static FormPLCSIM mainForm;
         private static SerialPort serialPort;
+        private static Thread recvThread;
 
         /// <summary>画面定義ファイルを読み込む。
         /// </summary>
@@ -93,16 +95,75 @@ namespace TorviZa
         [STAThread]
         static void Main(string[] args)
         {
+            if (args.Length > 0) { // 引数はポート名
+                Properties.Settings.Default.PortName = args[0];
+            }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             mainForm = new FormPLCSIM();
+            mainForm.Load += delegate {
+                OpenPort(Properties.Settings.Default.PortName);
+            };
             mainForm.FormClosing += delegate {
                 // 次回起動時に同じ位置、大きさで開く
                 Properties.Settings.Default.WindowPos = mainForm.Location;
                 Properties.Settings.Default.WindowSize = mainForm.ClientSize;
             };
             Application.Run(mainForm);
+            ClosePort();
             Properties.Settings.Default.Save();
+        }
+
+        /// <summary>シリアルポートを開き、受信スレッドを起こす。
+        /// 開けないときは閉じたまま (何も送受信しない)。
+        /// </summary>
+        /// <param name="name">ポート名</param>
+        private static void OpenPort(string name)
+        {
+            ClosePort();
+            Properties.Settings.Default.PortName = name;
+            SerialPort port = new SerialPort(name, Properties.Settings.Default.BaudRate, Parity.None, 8, StopBits.One);
+            port.Handshake = Handshake.None;
+            port.ReadTimeout = 100;
+            try {
+                port.Open();
+            } catch (Exception) {
+                return;
+            }
+            serialPort = port;
+            recvThread = new Thread(RecvThread);
+            recvThread.IsBackground = true;
+            recvThread.Start(port);
+        }
+
+        private static void ClosePort()
+        {
+            if (serialPort != null) {
+                serialPort.Close();
+                recvThread.Join(); // ポートを閉じると終わる
+                serialPort = null;
+            }
+        }
+
+        /// <summary>受信スレッド。
+        /// (MonoではDataReceivedが起きないので読み続ける)
+        /// 受信したかたまりを、そのままウィンドウに渡す。
+        /// </summary>
+        private static void RecvThread(object obj)
+        {
+            SerialPort port = (SerialPort)obj;
+            byte[] buf = new byte[1024];
+            while (port.IsOpen) {
+                try {
+                    int len = port.Read(buf, 0, buf.Length);
+                    byte[] data = new byte[len];
+                    Array.Copy(buf, data, len);
+                    mainForm.SetRecvData(data);
+                } catch (TimeoutException) {
+                } catch (Exception) {
+                    break;
+                }
+            }
         }
 
         /// <summary>コントロールの定義を探す。
@@ -170,7 +231,20 @@ namespace TorviZa
             ToolStripMenuItem file = new ToolStripMenuItem(FindSentenceString(FindWindowObjectInfo(6001).sentence));
             file.DropDownItems.Add(FindSentenceString(FindWindowObjectInfo(6002).sentence), null,
                 delegate { mainForm.Close(); });
-            return new ToolStripMenuItem[] { file };
+            ToolStripMenuItem port = new ToolStripMenuItem(FindSentenceString(FindWindowObjectInfo(6003).sentence));
+            EventHandler listPorts = delegate {
+                port.DropDownItems.Clear();
+                string current = Properties.Settings.Default.PortName;
+                foreach (string name in SerialPort.GetPortNames().Union(new string[] { current })) {
+                    ToolStripMenuItem item = new ToolStripMenuItem(name);
+                    item.Checked = (name == current && serialPort != null);
+                    item.Click += delegate { OpenPort(name); };
+                    port.DropDownItems.Add(item);
+                }
+            };
+            listPorts(null, null);
+            port.DropDownOpening += listPorts;
+            return new ToolStripMenuItem[] { file, port };
         }
 
         /// <summary>1バイトを表示用の文字列にする。
