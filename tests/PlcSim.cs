@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -22,7 +24,11 @@ namespace TorviZa.Tests
         /// </summary>
         public static void ResetState()
         {
-            Properties.Settings.Default.Reset();
+            // (MonoのReset()は保存済みの値に戻すだけなので、既定値を1つずつ入れる)
+            foreach (SettingsProperty p in Properties.Settings.Default.Properties) {
+                Properties.Settings.Default[p.Name] = TypeDescriptor.GetConverter(p.PropertyType)
+                    .ConvertFromInvariantString((string)p.DefaultValue);
+            }
             foreach (char area in "SRW") {
                 Array.Clear(Mem(area), 0, 256);
             }

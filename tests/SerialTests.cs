@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -114,6 +115,11 @@ namespace TorviZa.Tests
                 Assert.Equal(second, Settings.Default.PortName);
                 Assert.Equal(Ack, master2.Ask("14010000D*0000000001FFFF"));
                 Assert.Equal("", master1.Ask("14010000D*0000000001FFFF"));
+            }
+            // 閉じたポートに残った要求を捨てる (次に開いたテストが答えてしまわないように)
+            using (SerialPort left = new SerialPort(first)) {
+                left.Open();
+                left.DiscardInBuffer();
             }
         }
 
