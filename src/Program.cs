@@ -122,10 +122,11 @@ namespace TorviZa
         {
             ClosePort();
             Properties.Settings.Default.PortName = name;
-            SerialPort port = new SerialPort(name, Properties.Settings.Default.BaudRate, Parity.None, 8, StopBits.One);
-            port.Handshake = Handshake.None;
-            port.ReadTimeout = 100;
+            SerialPort port;
             try {
+                port = new SerialPort(name, Properties.Settings.Default.BaudRate, Parity.None, 8, StopBits.One);
+                port.Handshake = Handshake.None;
+                port.ReadTimeout = 100;
                 port.Open();
             } catch (Exception) {
                 return;
