@@ -340,7 +340,7 @@ namespace TorviZa
         private void initAddrInput(TextBox tbaddr, uint addr)
         {
             tbaddr.Text = addr.ToString("X8");
-            tbaddr.MaxLength = 6;
+            tbaddr.MaxLength = 8;
             tbaddr.ContextMenu = new ContextMenu();
             tbaddr.ImeMode = ImeMode.Disable;
             tbaddr.AcceptsTab = false;
@@ -1574,7 +1574,7 @@ namespace TorviZa
             memDrawOffset(g, 0, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 4);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1624,7 +1624,7 @@ namespace TorviZa
             memDrawOffset(g, 1, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 4);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1674,7 +1674,7 @@ namespace TorviZa
             memDrawOffset(g, 2, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 4);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1724,7 +1724,7 @@ namespace TorviZa
             memDrawOffset(g, 3, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 4);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1770,7 +1770,7 @@ namespace TorviZa
             memDrawOffset(g, 4, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 8);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1816,7 +1816,7 @@ namespace TorviZa
             memDrawOffset(g, 5, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 8);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1862,7 +1862,7 @@ namespace TorviZa
             memDrawOffset(g, 6, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 8);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1908,7 +1908,7 @@ namespace TorviZa
             memDrawOffset(g, 7, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 8);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1947,7 +1947,7 @@ namespace TorviZa
             memDrawOffset(g, 8, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 16);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -1986,7 +1986,7 @@ namespace TorviZa
             memDrawOffset(g, 9, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 16);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
 
@@ -2031,7 +2031,7 @@ namespace TorviZa
             memDrawOffset(g, 10, fH, font, addrW, celW);
             x = addrW;
             memDrawCellLine(g, width, height, x, celW, fH, selidx, 16);
-            draw.Image = image;
+            using (Image old = draw.Image) draw.Image = image;
             g.Dispose();
         }
         #endregion

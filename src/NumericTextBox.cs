@@ -108,7 +108,7 @@ namespace TorviZa
 						else if(ch >= 'A' && ch <= 'F')
 							value += (ulong)(ch - 'A' + 0xA);
 						else if(ch >= 'a' && ch <= 'f')
-							value += (ulong)(ch - 'A' + 0xA);
+							value += (ulong)(ch - 'a' + 0xA);
 					}
 					if(value >= _min_value && value <= _max_value)
 					{
@@ -191,6 +191,8 @@ namespace TorviZa
 				if(_bytecount > value)
 				{
 					_bytecount = value;
+					Array.Resize(ref _byteenable, value);
+					Array.Resize(ref _bytedata, value);
 				}
 				else
 				{
@@ -323,13 +325,13 @@ namespace TorviZa
 					if(i+1 < _bytecount)
 						str += ",";
 				}
-				pos*=3;
+				pos = Math.Min(this.SelectionStart, str.Length);
 			}
 			else if(bIPMode)
 			{
 				for(int i=0;i<_bytecount;i++)
 				{
-					if(_byteenable[i])
+					if(_byteenable[_bytecount - i - 1])
 						str += string.Format("{0:D3}",_bytedata[_bytecount - i - 1]);
 					else
 					{
@@ -338,7 +340,7 @@ namespace TorviZa
 					if(i+1 < _bytecount)
 						str += ".";
 				}
-				pos*=3;
+				pos = Math.Min(this.SelectionStart, str.Length);
 			}
 			else
 			{
@@ -398,7 +400,9 @@ namespace TorviZa
 					else
 						tmp/=3;
 				}
-				if(bHexDelete)
+				if(bIPMode && !bHexMode)
+					tmp = _bytecount - tmp/4 - 1;
+				if(bHexDelete && tmp < _bytecount)
 				{
 					int i=tmp;
 					for(;i<_bytecount-1;i++)
@@ -465,7 +469,7 @@ namespace TorviZa
 				   && char.IsDigit(data[i*4+2])
 				  )
 				{
-					_byteenable[i] = true;
+					_byteenable[_bytecount - i - 1] = true;
 					string str = data[i*4].ToString()+data[i*4+1].ToString()+data[i*4+2].ToString();
 					if(int.Parse(str) > 255)
 						_bytedata[_bytecount - i - 1] = 255;

@@ -68,5 +68,39 @@ namespace TorviZa.Tests
             Assert.Equal(242ul, box.ulongValue);
             Assert.Equal(1, box.SelectionStart);
         }
+
+        private static void Key(Control c, Keys key)
+        {
+            PlcSim.Raise(c, "OnKeyDown", new KeyEventArgs(key));
+        }
+
+        [Fact]
+        public void HexIPModeKeepsAPartlyTypedAddressAndDeletesTheOctetAtTheCaret()
+        {
+            HexTextBox box = new HexTextBox();
+            box.ByteCount = 4;
+            box.IPMode = true;
+            PlcSim.Type(box, "192");    // 残りのオクテットは空欄のまま
+            Assert.Equal(192, box.GetData(3));
+            box.SetData(2, 168);
+            Assert.Equal("192.168.___.___", box.Text);
+            box.SelectionStart = 5;
+            Key(box, Keys.Back);        // 2番目のオクテット (168) を消す
+            Assert.Equal("___.192.___.___", box.Text);
+            Assert.Equal(192, box.GetData(2));
+        }
+
+        [Fact]
+        public void HexTextDeleteAtTheEndOfAFullBoxLeavesItAndBackDeletesTheLastByte()
+        {
+            HexTextBox box = new HexTextBox();
+            box.ByteCount = 2;
+            PlcSim.Type(box, "AB");
+            box.SelectionStart = 2;
+            Key(box, Keys.Delete);
+            Assert.Equal("AB", box.Text);
+            Key(box, Keys.Back);
+            Assert.Equal(new byte[] { 0x41 }, box.GetByteData());
+        }
     }
 }
