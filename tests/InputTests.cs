@@ -69,11 +69,6 @@ namespace TorviZa.Tests
             Assert.Equal(1, box.SelectionStart);
         }
 
-        private static void Key(Control c, Keys key)
-        {
-            PlcSim.Raise(c, "OnKeyDown", new KeyEventArgs(key));
-        }
-
         [Fact]
         public void HexIPModeKeepsAPartlyTypedAddressAndDeletesTheOctetAtTheCaret()
         {
@@ -85,7 +80,7 @@ namespace TorviZa.Tests
             box.SetData(2, 168);
             Assert.Equal("192.168.___.___", box.Text);
             box.SelectionStart = 5;
-            Key(box, Keys.Back);        // 2番目のオクテット (168) を消す
+            PlcSim.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Back));    // 2番目のオクテット (168) を消す
             Assert.Equal("___.192.___.___", box.Text);
             Assert.Equal(192, box.GetData(2));
         }
@@ -97,9 +92,9 @@ namespace TorviZa.Tests
             box.ByteCount = 2;
             PlcSim.Type(box, "AB");
             box.SelectionStart = 2;
-            Key(box, Keys.Delete);
+            PlcSim.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Delete));
             Assert.Equal("AB", box.Text);
-            Key(box, Keys.Back);
+            PlcSim.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Back));
             Assert.Equal(new byte[] { 0x41 }, box.GetByteData());
         }
     }
