@@ -556,7 +556,7 @@ namespace TorviZa
                     combo.Font = font;
                     combo.Name = info._id.ToString();
                     for (int i = 0; i < info._list_num.Length; i++) {
-                        combo.Items.Add(Program.FindSentenceString(info._list_setence[i]));
+                        combo.Items.Add(Program.FindSentenceString(info._list_sentence[i]));
                     }
                     combo.SelectedIndex = -1;
                     combo.GotFocus += control_GotFocus;
@@ -614,7 +614,7 @@ namespace TorviZa
                     lbl.Text = "";
                     for (int i = 0; i < info._list_num.Length; i++) {
                         if (info._list_num[i] == (ulong)value) {
-                            lbl.Text = Program.FindSentenceString(info._list_setence[i]);
+                            lbl.Text = Program.FindSentenceString(info._list_sentence[i]);
                             break;
                         }
                     }
@@ -646,8 +646,8 @@ namespace TorviZa
                         lbl.Text = val.ToString("X8");
                     }
                 } else if (info._param_type == 4) {
-                    int ditraw = info._max.ToString().Length;
-                    string fmt = "{0:D" + ditraw.ToString() + "}";
+                    int digits = info._max.ToString().Length;
+                    string fmt = "{0:D" + digits.ToString() + "}";
                     lbl.Text = String.Format(fmt, value);
                 }
             } else {
@@ -1065,14 +1065,14 @@ namespace TorviZa
             ComboBox combo = (ComboBox)sender;
             ComboBoxCustomItem itm = (ComboBoxCustomItem)combo.SelectedItem;
             if ((itm.id % 20) != TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP) {
-                int oldnal = TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP;
-                int newnal = itm.id % 20;
-                TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP = newnal;
+                int oldval = TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP;
+                int newval = itm.id % 20;
+                TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP = newval;
                 memWupdate();
                 panel3.AutoScrollMinSize = memWpictureBox.Size;
-                updateAddrComboBox(2, comboBox7, oldnal, newnal);
+                updateAddrComboBox(2, comboBox7, oldval, newval);
 
-                initDataInput(dataInputTextBox3, newnal);
+                initDataInput(dataInputTextBox3, newval);
             }
         }
 

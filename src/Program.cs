@@ -41,7 +41,7 @@ namespace TorviZa
             public ulong _min;
             public ulong _max;
             public ulong[] _list_num;
-            public int[] _list_setence;
+            public int[] _list_sentence;
         }
 
         private static Dictionary<int, string> sentences = new Dictionary<int, string>();
@@ -85,7 +85,7 @@ namespace TorviZa
                 info._min = (ulong?)e.Attribute("min") ?? 0;
                 info._max = (ulong?)e.Attribute("max") ?? 0;
                 info._list_num = e.Elements("list").Select(l => (ulong)l.Attribute("num")).ToArray();
-                info._list_setence = e.Elements("list").Select(l => (int)l.Attribute("sentence")).ToArray();
+                info._list_sentence = e.Elements("list").Select(l => (int)l.Attribute("sentence")).ToArray();
                 plcSettings.Add(info);
             }
         }
