@@ -2096,26 +2096,26 @@ namespace TorviZa
                             ri = (int)ndata - (int)(TorviZa.Properties.Settings.Default.PLCSIM_RMEM_ADDR * 2);
                             if (si >= 0 && si < memS.Length) {
                                 if (d1 > 0) {
-                                    memS[si] |= (byte)d1;
+                                    memS[si] |= d1;
                                 }
                                 if (d0 > 0) {
-                                    memS[si] &= (byte)d0;
+                                    memS[si] &= d0;
                                 }
                             }
                             if (ri >= 0 && ri < memR.Length) {
                                 if (d1 > 0) {
-                                    memR[ri] |= (byte)d1;
+                                    memR[ri] |= d1;
                                 }
                                 if (d0 > 0) {
-                                    memR[ri] &= (byte)d0;
+                                    memR[ri] &= d0;
                                 }
                             }
                             if (wi >= 0 && wi < memW.Length) {
                                 if (d1 > 0) {
-                                    memW[wi] |= (byte)d1;
+                                    memW[wi] |= d1;
                                 }
                                 if (d0 > 0) {
-                                    memW[wi] &= (byte)d0;
+                                    memW[wi] &= d0;
                                 }
                             }
                         }
@@ -2154,9 +2154,9 @@ namespace TorviZa
                 return;
             }
             for (uint i = 0; i < buf.Length; i++) {
-                uint si = (uint)((addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_SMEM_ADDR);
-                uint ri = (uint)((addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_RMEM_ADDR);
-                uint wi = (uint)((addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_WMEM_ADDR);
+                uint si = (addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_SMEM_ADDR;
+                uint ri = (addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_RMEM_ADDR;
+                uint wi = (addr + i) - TorviZa.Properties.Settings.Default.PLCSIM_WMEM_ADDR;
                 if (si >= 0 && si < memS.Length) {
                     memS[si] = buf[i];
                 }
@@ -2584,7 +2584,7 @@ namespace TorviZa
             }
             pos += 4;
 
-            if (res.command != (0x0401) && res.command != (0x1401)) {
+            if (res.command != 0x0401 && res.command != 0x1401) {
                 res.error_code |= ERR_MC_TYPE4_FRAME4C_COMMAND_NOT_SUPPORT;
             } else if (res.sub_command != 0x0000) {
                 res.error_code |= ERR_MC_TYPE4_FRAME4C_SUB_COMMAND_NOT_SUPPORT;
