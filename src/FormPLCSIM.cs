@@ -110,17 +110,17 @@ namespace TorviZa
             initControl(6403, label3);
             initControl(6404, comboBox2);
             initDispComboBox(new int[]{
-                6420,	// ContourB="6420"  st="16進表示/LOW/32bit"
-                6421,	// ContourB="6421"  st="16進表示/HIGH/32bit"
-                6422,	// ContourB="6422"  st="10進表示/LOW/32bit"
-                6423,	// ContourB="6423"  st="10進表示/HIGH/32bit"
-                6424,	// ContourB="6424"  st="16進表示/LOW/16bit"
-                6425,	// ContourB="6425"  st="16進表示/HIGH/16bit"
-                6426,	// ContourB="6426"  st="10進表示/LOW/16bit"
-                6427,	// ContourB="6427"  st="10進表示/HIGH/16bit"
-                6428,	// ContourB="6428"  st="16進表示/BYTE/8bit"
-                6429,	// ContourB="6429"  st="10進表示/BYTE/8bit"
-                6430,	// ContourB="6430"  st="文字表示/BYTE/8bit"
+                6420,	// id="6420"  st="16進表示/LOW/32bit"
+                6421,	// id="6421"  st="16進表示/HIGH/32bit"
+                6422,	// id="6422"  st="10進表示/LOW/32bit"
+                6423,	// id="6423"  st="10進表示/HIGH/32bit"
+                6424,	// id="6424"  st="16進表示/LOW/16bit"
+                6425,	// id="6425"  st="16進表示/HIGH/16bit"
+                6426,	// id="6426"  st="10進表示/LOW/16bit"
+                6427,	// id="6427"  st="10進表示/HIGH/16bit"
+                6428,	// id="6428"  st="16進表示/BYTE/8bit"
+                6429,	// id="6429"  st="10進表示/BYTE/8bit"
+                6430,	// id="6430"  st="文字表示/BYTE/8bit"
             },comboBox2,TorviZa.Properties.Settings.Default.PLCSIM_SMEM_DISP);
             initControl(6405, label4);
             initControl(6406, comboBox5);
@@ -140,17 +140,17 @@ namespace TorviZa
             initControl(6503, label7);
             initControl(6504, comboBox3);
             initDispComboBox(new int[]{
-                6520,	// ContourB="6520"  st="16進表示/LOW/32bit"
-                6521,	// ContourB="6521"  st="16進表示/HIGH/32bit"
-                6522,	// ContourB="6522"  st="10進表示/LOW/32bit"
-                6523,	// ContourB="6523"  st="10進表示/HIGH/32bit"
-                6524,	// ContourB="6524"  st="16進表示/LOW/16bit"
-                6525,	// ContourB="6525"  st="16進表示/HIGH/16bit"
-                6526,	// ContourB="6526"  st="10進表示/LOW/16bit"
-                6527,	// ContourB="6527"  st="10進表示/HIGH/16bit"
-                6528,	// ContourB="6528"  st="16進表示/BYTE/8bit"
-                6529,	// ContourB="6529"  st="10進表示/BYTE/8bit"
-                6530,	// ContourB="6530"  st="文字表示/BYTE/8bit"
+                6520,	// id="6520"  st="16進表示/LOW/32bit"
+                6521,	// id="6521"  st="16進表示/HIGH/32bit"
+                6522,	// id="6522"  st="10進表示/LOW/32bit"
+                6523,	// id="6523"  st="10進表示/HIGH/32bit"
+                6524,	// id="6524"  st="16進表示/LOW/16bit"
+                6525,	// id="6525"  st="16進表示/HIGH/16bit"
+                6526,	// id="6526"  st="10進表示/LOW/16bit"
+                6527,	// id="6527"  st="10進表示/HIGH/16bit"
+                6528,	// id="6528"  st="16進表示/BYTE/8bit"
+                6529,	// id="6529"  st="10進表示/BYTE/8bit"
+                6530,	// id="6530"  st="文字表示/BYTE/8bit"
             },comboBox3,TorviZa.Properties.Settings.Default.PLCSIM_RMEM_DISP);
             initControl(6505, label8);
             initControl(6506, comboBox6);
@@ -170,17 +170,17 @@ namespace TorviZa
             initControl(6603, label11);
             initControl(6604, comboBox4);
             initDispComboBox(new int[]{
-                6620,	// ContourB="6620"  st="16進表示/LOW/32bit"
-                6621,	// ContourB="6621"  st="16進表示/HIGH/32bit"
-                6622,	// ContourB="6622"  st="10進表示/LOW/32bit"
-                6623,	// ContourB="6623"  st="10進表示/HIGH/32bit"
-                6624,	// ContourB="6624"  st="16進表示/LOW/16bit"
-                6625,	// ContourB="6625"  st="16進表示/HIGH/16bit"
-                6626,	// ContourB="6626"  st="10進表示/LOW/16bit"
-                6627,	// ContourB="6627"  st="10進表示/HIGH/16bit"
-                6628,	// ContourB="6628"  st="16進表示/BYTE/8bit"
-                6629,	// ContourB="6629"  st="10進表示/BYTE/8bit"
-                6630,	// ContourB="6630"  st="文字表示/BYTE/8bit"
+                6620,	// id="6620"  st="16進表示/LOW/32bit"
+                6621,	// id="6621"  st="16進表示/HIGH/32bit"
+                6622,	// id="6622"  st="10進表示/LOW/32bit"
+                6623,	// id="6623"  st="10進表示/HIGH/32bit"
+                6624,	// id="6624"  st="16進表示/LOW/16bit"
+                6625,	// id="6625"  st="16進表示/HIGH/16bit"
+                6626,	// id="6626"  st="10進表示/LOW/16bit"
+                6627,	// id="6627"  st="10進表示/HIGH/16bit"
+                6628,	// id="6628"  st="16進表示/BYTE/8bit"
+                6629,	// id="6629"  st="10進表示/BYTE/8bit"
+                6630,	// id="6630"  st="文字表示/BYTE/8bit"
             },comboBox4, TorviZa.Properties.Settings.Default.PLCSIM_WMEM_DISP);
             initControl(6605, label12);
             initControl(6606, comboBox7);
